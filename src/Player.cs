@@ -1,0 +1,189 @@
+using UnityEngine;
+
+/// <summary>
+/// The character the player controls. GameHandler adds it to a character instance: it falls while
+/// gravity is on, jumps on a tap, collects the coins it touches and dies with a burst of particles.
+/// </summary>
+public class Player : MonoBehaviour
+{
+	public event System.Action<Player> Jumped;
+	public event System.Action<Player> Killed;
+	public event System.Action PointScored;
+
+	public Vector2 velocity = Vector2.zero;
+	public bool alive = true;
+	public bool allowJump = true;
+
+	public float gravity = -20f;
+	public float jumpSpeed = 7f;
+	/// <summary>
+	/// Touch tests against points, spikes, walls and coins use this plain circle.
+	/// </summary>
+	public float radius = 0.5f;
+
+	public int deathParticleCount = 12;
+	public float deathShakeStrength = 0.25f;
+	public float deathShakeDuration = 0.4f;
+
+	private bool _gravityEnabled = true;
+	private CircleMesh _circleMesh;
+
+	void Awake()
+	{
+		_circleMesh = GetComponent<CircleMesh>();
+	}
+
+	void Update()
+	{
+		// Read on every frame, even while the tutorial holds timeScale at 0 and waits for a tap.
+		if (alive && allowJump && Input.GetMouseButtonDown(0))
+		{
+			Jump();
+		}
+
+		if (_gravityEnabled)
+		{
+			velocity.y += gravity * Time.deltaTime;
+			transform.position += new Vector3(velocity.x, velocity.y, 0) * Time.deltaTime;
+		}
+
+		if (alive)
+		{
+			CollectTouchedCoins();
+		}
+	}
+
+	public void Jump()
+	{
+		if (!alive)
+		{
+			return;
+		}
+
+		velocity.y = jumpSpeed;
+		OnJumped();
+	}
+
+	public void DisableGravity()
+	{
+		_gravityEnabled = false;
+		velocity = Vector2.zero;
+	}
+
+	public void EnableGravity()
+	{
+		_gravityEnabled = true;
+	}
+
+	/// <summary>
+	/// Does nothing when already dead. Listeners run before the effect and the Destroy, while the
+	/// player still exists.
+	/// </summary>
+	public void Kill()
+	{
+		if (!alive)
+		{
+			return;
+		}
+
+		alive = false;
+		allowJump = false;
+		_gravityEnabled = false;
+
+		OnKilled();
+		PlayDeathEffect();
+
+		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// Called by the Point the player has just touched.
+	/// </summary>
+	public void OnPointScored()
+	{
+		if (PointScored != null)
+		{
+			PointScored();
+		}
+	}
+
+	private void CollectTouchedCoins()
+	{
+		GameObject[] coinObjects = GameObject.FindGameObjectsWithTag("Coin");
+		foreach (GameObject coinObject in coinObjects)
+		{
+			if (coinObject == null)
+			{
+				continue;
+			}
+
+			Coin coin = coinObject.GetComponent<Coin>();
+			if (coin == null)
+			{
+				continue;
+			}
+
+			// The coin grows in from a tiny scale, so its radius follows its current scale.
+			float coinRadius = 0f;
+			CircleMesh coinCircleMesh = coinObject.GetComponent<CircleMesh>();
+			if (coinCircleMesh != null)
+			{
+				coinRadius = coinCircleMesh.radius * coinObject.transform.localScale.x;
+			}
+
+			if (Vector2.Distance(transform.position, coinObject.transform.position) <= radius + coinRadius)
+			{
+				coin.Collect();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Pieces in the character's colour fly out, slow down, fall and shrink away, and the camera
+	/// shakes.
+	/// </summary>
+	private void PlayDeathEffect()
+	{
+		Color color = _circleMesh != null ? _circleMesh.color : Color.white;
+		Vector3 position = transform.position;
+
+		for (int i = 0; i < deathParticleCount; i++)
+		{
+			// Evenly spread directions with a little jitter, so the burst reads as round.
+			float angle = ((float)i / (float)deathParticleCount + Random.Range(-0.03f, 0.03f)) * Mathf.PI * 2f;
+			float speed = Random.Range(3f, 7f);
+			Vector2 particleVelocity = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * speed;
+
+			SimpleParticle particle = SimpleParticle.Create(position, Random.Range(0.5f, 0.9f));
+			particle.AddBehaviour(new VelocityParticleBehaviour(particleVelocity, new Vector2(-3f, -3f), new Vector2(0, -10f)));
+			particle.AddBehaviour(new ScaleParticleBehaviour(Random.Range(0.25f, 0.45f), 0f));
+			particle.AddBehaviour(new SpriteParticleBehaviour(null, color));
+		}
+
+		Camera mainCamera = Camera.main;
+		if (mainCamera != null)
+		{
+			ShakeObject.Create(mainCamera.gameObject, deathShakeStrength, deathShakeDuration);
+		}
+	}
+
+	#region Events
+
+	void OnJumped()
+	{
+		if (Jumped != null)
+		{
+			Jumped(this);
+		}
+	}
+
+	void OnKilled()
+	{
+		if (Killed != null)
+		{
+			Killed(this);
+		}
+	}
+
+	#endregion
+}

@@ -1,0 +1,128 @@
+using UnityEngine;
+
+/// <summary>
+/// A ring the player scores by touching while it is Available. Scoring turns it Disabled first, so
+/// GameHandler can switch the other point on before the player reports the point.
+/// </summary>
+public class Point : MonoBehaviour
+{
+	public enum State
+	{
+		Disabled,
+		Available
+	}
+
+	public event System.Action<Point> StateChanged;
+
+	/// <summary>
+	/// A field, not a property, so a ThemeObjectColorer can drive it by name.
+	/// </summary>
+	public Color Color = Color.white;
+	public RingMesh ringMesh = null;
+	public float disabledAlpha = 0.15f;
+
+	private State _currentState = State.Disabled;
+
+	public State CurrentState
+	{
+		get { return _currentState; }
+		set
+		{
+			// Setting the same state again raises no change event.
+			if (_currentState != value)
+			{
+				_currentState = value;
+				UpdateRingColor();
+				OnStateChanged();
+			}
+		}
+	}
+
+	void OnEnable()
+	{
+		UpdateRingColor();
+	}
+
+	void Update()
+	{
+		UpdateRingColor();
+
+		if (_currentState == State.Available)
+		{
+			Player player = FindLivePlayer();
+			if (player != null && IsTouching(player))
+			{
+				Score(player);
+			}
+		}
+	}
+
+	private Player FindLivePlayer()
+	{
+		GameObject playerObject = GameObject.FindWithTag("Player");
+		if (playerObject == null)
+		{
+			return null;
+		}
+
+		Player player = playerObject.GetComponent<Player>();
+		if (player == null || !player.alive)
+		{
+			return null;
+		}
+
+		return player;
+	}
+
+	private bool IsTouching(Player player)
+	{
+		float ringRadius = ringMesh != null ? ringMesh.outerRadius * transform.localScale.x : 0f;
+		return Vector2.Distance(transform.position, player.transform.position) <= player.radius + ringRadius;
+	}
+
+	/// <summary>
+	/// The order matters: the state change lets GameHandler enable the other point, then the player
+	/// raises PointScored, which updates the score.
+	/// </summary>
+	private void Score(Player player)
+	{
+		CurrentState = State.Disabled;
+
+		float startRadius = ringMesh != null ? ringMesh.outerRadius * transform.localScale.x : 0.45f;
+		Material material = ringMesh != null ? ringMesh.material : null;
+		SimpleParticle particle = SimpleParticle.Create(transform.position + new Vector3(0, 0, 1f), 0.6f);
+		particle.AddBehaviour(new RingExplosionParticleBehaviour(startRadius, 1.6f, 0.2f, Color, material));
+
+		player.OnPointScored();
+	}
+
+	/// <summary>
+	/// Available shows the full colour; Disabled shows a faint ring.
+	/// </summary>
+	private void UpdateRingColor()
+	{
+		if (ringMesh == null)
+		{
+			return;
+		}
+
+		Color ringColor = Color;
+		if (_currentState == State.Disabled)
+		{
+			ringColor.a = disabledAlpha;
+		}
+		ringMesh.color = ringColor;
+	}
+
+	#region Events
+
+	void OnStateChanged()
+	{
+		if (StateChanged != null)
+		{
+			StateChanged(this);
+		}
+	}
+
+	#endregion
+}
