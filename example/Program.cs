@@ -96,7 +96,14 @@ public static class Program
 		}
 		if (game != null)
 		{
-			Console.WriteLine("game: " + game.state + ", score " + game.Score + ", coins " + Coins.Value);
+			foreach (Point point in new Point[] { game.topPoint, game.bottomPoint })
+			{
+				if (point.gameObject.activeInHierarchy)
+				{
+					Console.WriteLine("point " + point.name + ": " + point.CurrentState);
+				}
+			}
+			Console.WriteLine("game: " + game.state + ", score " + game.Score + ", coins " + Coins.Value + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture));
 		}
 	}
 }

@@ -51,6 +51,7 @@ namespace UnityEngine
 			_consumableProducts.Clear();
 			JavaStore.AnswerPaid = false;
 			JavaHandles.Clear();
+			JavaObject.ResetHashes();
 		}
 
 		public static JavaClass FindClass(string name)
@@ -337,13 +338,22 @@ namespace UnityEngine
 	/// </summary>
 	internal class JavaObject
 	{
-		private static int _nextHash = 0x1b6d3586;
+		private const int FirstHash = 0x1b6d3586;
+		private static int _nextHash = FirstHash;
 		private readonly int _hash = _nextHash += 0x2f1;
 		public readonly string ClassName;
 
 		public JavaObject(string className)
 		{
 			ClassName = className;
+		}
+
+		/// <summary>
+		/// Printed identities start over, so a test's output repeats.
+		/// </summary>
+		internal static void ResetHashes()
+		{
+			_nextHash = FirstHash;
 		}
 
 		public JavaClass Class
