@@ -103,7 +103,7 @@ public static class Program
 					Console.WriteLine("point " + point.name + ": " + point.CurrentState);
 				}
 			}
-			Console.WriteLine("game: " + game.state + ", score " + game.Score + ", coins " + Coins.Value + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture));
+			Console.WriteLine("game: " + game.state + ", score " + game.Score + ", coins " + Coins.Value + ", time scale " + Time.timeScale.ToString("0.00", CultureInfo.InvariantCulture) + ", volume " + AudioListener.volume);
 		}
 	}
 }

@@ -106,9 +106,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys every object and asset and clears time, input, scenes, resources, PlayerPrefs
-		/// (read again from Application.persistentDataPath) and the Java side: a fresh start for a
-		/// test. Static state of the scripts is not touched.
+		/// A fresh start for a test: destroys every live object and clears time, input, PlayerPrefs
+		/// (read again from Application.persistentDataPath) and the Java side. The registered scenes
+		/// and assets stay, as the scripts' static state does.
 		/// </summary>
 		public static void Reset()
 		{
@@ -120,27 +120,17 @@ namespace UnityEngine
 					DestroyNow(g);
 				}
 			}
-			foreach (KeyValuePair<string, Object> resource in _resources)
-			{
-				resource.Value._destroyed = true;
-			}
 			_inFrame = false;
-			_objects.Clear();
-			_behaviours.Clear();
 			_pendingWakes.Clear();
 			_pendingDestroys.Clear();
 			_coroutines.Clear();
 			_posted.Clear();
 			_touchFrames.Clear();
-			_scenes.Clear();
-			_resources.Clear();
 			_pendingScene = null;
-			_building = false;
 			ActiveSceneName = string.Empty;
 			Time.Reset();
 			Input.Set(new Touch[0]);
 			AudioListener.volume = 1f;
-			RenderTexture.active = null;
 			Random.InitState(0);
 			PlayerPrefs.Reload();
 			AndroidJava.ResetJavaSide();
