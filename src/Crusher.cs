@@ -81,14 +81,8 @@ public class Crusher : MonoBehaviour
 			SetWallX(_rightWall, Mathf.Max(_rightWall.localPosition.x - step, HalfWidth(_rightWall, _rightWallMesh)));
 		}
 
-		GameObject playerObject = GameObject.FindWithTag("Player");
-		if (playerObject == null)
-		{
-			return;
-		}
-
-		Player player = playerObject.GetComponent<Player>();
-		if (player == null || !player.alive)
+		Player player = Player.FindAlive();
+		if (player == null)
 		{
 			return;
 		}

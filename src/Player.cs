@@ -28,6 +28,16 @@ public class Player : MonoBehaviour
 	private bool _gravityEnabled = true;
 	private CircleMesh _circleMesh;
 
+	/// <summary>
+	/// The player in the scene while it is alive, else null.
+	/// </summary>
+	public static Player FindAlive()
+	{
+		GameObject playerObject = GameObject.FindWithTag("Player");
+		Player player = playerObject != null ? playerObject.GetComponent<Player>() : null;
+		return player != null && player.alive ? player : null;
+	}
+
 	void Awake()
 	{
 		_circleMesh = GetComponent<CircleMesh>();

@@ -49,29 +49,12 @@ public class Point : MonoBehaviour
 
 		if (_currentState == State.Available)
 		{
-			Player player = FindLivePlayer();
+			Player player = Player.FindAlive();
 			if (player != null && IsTouching(player))
 			{
 				Score(player);
 			}
 		}
-	}
-
-	private Player FindLivePlayer()
-	{
-		GameObject playerObject = GameObject.FindWithTag("Player");
-		if (playerObject == null)
-		{
-			return null;
-		}
-
-		Player player = playerObject.GetComponent<Player>();
-		if (player == null || !player.alive)
-		{
-			return null;
-		}
-
-		return player;
 	}
 
 	private bool IsTouching(Player player)

@@ -42,14 +42,8 @@ public class SpikeWall : MonoBehaviour
 
 	void Update()
 	{
-		GameObject playerObject = GameObject.FindWithTag("Player");
-		if (playerObject == null)
-		{
-			return;
-		}
-
-		Player player = playerObject.GetComponent<Player>();
-		if (player == null || !player.alive)
+		Player player = Player.FindAlive();
+		if (player == null)
 		{
 			return;
 		}

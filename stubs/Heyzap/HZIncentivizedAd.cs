@@ -1,64 +1,30 @@
-// Stand-in for the Heyzap ad network SDK: HZIncentivizedAd, rewarded video ads; answers reach the listener at once.
-using UnityEngine;
-
+// Stand-in for the Heyzap ad network SDK: HZIncentivizedAd, rewarded video ads, always watched to the end.
 namespace Heyzap
 {
-	/// <summary>
-	/// Fetch makes an ad available; Show uses it up and is always watched to the end ("show",
-	/// "incentivized_result_complete", then "hide"), or answers "failed" when there is none.
-	/// </summary>
 	public static class HZIncentivizedAd
 	{
 		public delegate void AdDisplayListener( string adState, string adTag );
 
-		private const string TAG = "default";
-
-		private static AdDisplayListener _listener;
-		private static bool _available;
-
+		private static readonly HZAdUnit _unit = new HZAdUnit( "incentivized", "show", "incentivized_result_complete", "hide" );
 
 		public static void SetDisplayListener( AdDisplayListener listener )
 		{
-			_listener = listener;
+			_unit.SetListener( ( state, tag ) => listener( state, tag ) );
 		}
-
 
 		public static void Fetch()
 		{
-			Debug.Log( "Heyzap: incentivized fetch" );
-			_available = true;
-			Notify( "available" );
+			_unit.Fetch();
 		}
-
 
 		public static bool IsAvailable()
 		{
-			return _available;
+			return _unit.Available;
 		}
-
 
 		public static void Show()
 		{
-			Debug.Log( "Heyzap: incentivized show" );
-			if( !_available )
-			{
-				Notify( "failed" );
-				return;
-			}
-
-			_available = false;
-			Notify( "show" );
-			Notify( "incentivized_result_complete" );
-			Notify( "hide" );
-		}
-
-
-		private static void Notify( string adState )
-		{
-			if( _listener != null )
-			{
-				_listener( adState, TAG );
-			}
+			_unit.Show();
 		}
 	}
 }
