@@ -78,6 +78,10 @@ public static class Program
 		Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		foreach (GameObject root in Scenes.Roots())
 		{
+			foreach (CanvasGroup panel in root.GetComponentsInChildren<CanvasGroup>())
+			{
+				Console.WriteLine("panel " + panel.name + ": alpha " + panel.alpha.ToString("0.00", CultureInfo.InvariantCulture));
+			}
 			foreach (Text label in root.GetComponentsInChildren<Text>())
 			{
 				Console.WriteLine("label " + label.name + ": " + label.text);
