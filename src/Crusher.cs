@@ -7,19 +7,20 @@ using UnityEngine;
 /// </summary>
 public class Crusher : MonoBehaviour
 {
+	/// <summary>
+	/// Units per second for each wall, on scaled time.
+	/// </summary>
+	private const float CLOSING_SPEED = 0.25f;
+	/// <summary>
+	/// Units each wall moves back out per score change.
+	/// </summary>
+	private const float PUSH_BACK_DISTANCE = 0.6f;
+
 	public bool locked = false;
 	/// <summary>
 	/// Set by the scene; its ScoreChanged event pushes the walls back.
 	/// </summary>
 	public GameHandler gameHandler = null;
-	/// <summary>
-	/// Units per second for each wall, on scaled time.
-	/// </summary>
-	public float closingSpeed = 0.25f;
-	/// <summary>
-	/// Units each wall moves back out per score change.
-	/// </summary>
-	public float pushBackDistance = 0.6f;
 
 	private Transform _leftWall;
 	private Transform _rightWall;
@@ -31,7 +32,7 @@ public class Crusher : MonoBehaviour
 	/// <summary>
 	/// The distance between the walls' inner edges. With walls 1 wide at x = ±3.3 that is 5.6.
 	/// </summary>
-	public float Gap
+	private float Gap
 	{
 		get
 		{
@@ -43,12 +44,6 @@ public class Crusher : MonoBehaviour
 
 	void Awake()
 	{
-		if (transform.childCount < 2)
-		{
-			Debug.LogWarning("Crusher needs two child walls (Sent from " + name + ")");
-			return;
-		}
-
 		_leftWall = transform.GetChild(0);
 		_rightWall = transform.GetChild(1);
 		_leftWallMesh = _leftWall.GetComponent<RectangleMesh>();
@@ -68,15 +63,10 @@ public class Crusher : MonoBehaviour
 
 	void Update()
 	{
-		if (_leftWall == null || _rightWall == null)
-		{
-			return;
-		}
-
 		if (!locked)
 		{
 			// Each wall stops once its inner edge reaches the centre.
-			float step = closingSpeed * Time.deltaTime;
+			float step = CLOSING_SPEED * Time.deltaTime;
 			SetWallX(_leftWall, Mathf.Min(_leftWall.localPosition.x + step, -HalfWidth(_leftWall, _leftWallMesh)));
 			SetWallX(_rightWall, Mathf.Max(_rightWall.localPosition.x - step, HalfWidth(_rightWall, _rightWallMesh)));
 		}
@@ -112,13 +102,13 @@ public class Crusher : MonoBehaviour
 
 	private void GameHandlerScoreChanged(int score)
 	{
-		if (locked || _leftWall == null || _rightWall == null)
+		if (locked)
 		{
 			return;
 		}
 
-		SetWallX(_leftWall, Mathf.Max(_leftWall.localPosition.x - pushBackDistance, _leftWallStartX));
-		SetWallX(_rightWall, Mathf.Min(_rightWall.localPosition.x + pushBackDistance, _rightWallStartX));
+		SetWallX(_leftWall, Mathf.Max(_leftWall.localPosition.x - PUSH_BACK_DISTANCE, _leftWallStartX));
+		SetWallX(_rightWall, Mathf.Min(_rightWall.localPosition.x + PUSH_BACK_DISTANCE, _rightWallStartX));
 	}
 
 	void OnDestroy()

@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class Player : MonoBehaviour
 {
+	private const float GRAVITY = -20f;
+	private const float JUMP_SPEED = 7f;
+	private const int DEATH_PARTICLE_COUNT = 12;
+	private const float DEATH_SHAKE_STRENGTH = 0.25f;
+	private const float DEATH_SHAKE_DURATION = 0.4f;
+
 	public event System.Action<Player> Jumped;
 	public event System.Action<Player> Killed;
 	public event System.Action PointScored;
@@ -14,16 +20,10 @@ public class Player : MonoBehaviour
 	public bool alive = true;
 	public bool allowJump = true;
 
-	public float gravity = -20f;
-	public float jumpSpeed = 7f;
 	/// <summary>
 	/// Touch tests against points, spikes, walls and coins use this plain circle.
 	/// </summary>
 	public float radius = 0.5f;
-
-	public int deathParticleCount = 12;
-	public float deathShakeStrength = 0.25f;
-	public float deathShakeDuration = 0.4f;
 
 	private bool _gravityEnabled = true;
 	private CircleMesh _circleMesh;
@@ -53,7 +53,7 @@ public class Player : MonoBehaviour
 
 		if (_gravityEnabled)
 		{
-			velocity.y += gravity * Time.deltaTime;
+			velocity.y += GRAVITY * Time.deltaTime;
 			transform.position += new Vector3(velocity.x, velocity.y, 0) * Time.deltaTime;
 		}
 
@@ -70,7 +70,7 @@ public class Player : MonoBehaviour
 			return;
 		}
 
-		velocity.y = jumpSpeed;
+		velocity.y = JUMP_SPEED;
 		OnJumped();
 	}
 
@@ -157,10 +157,10 @@ public class Player : MonoBehaviour
 		Color color = _circleMesh != null ? _circleMesh.color : Color.white;
 		Vector3 position = transform.position;
 
-		for (int i = 0; i < deathParticleCount; i++)
+		for (int i = 0; i < DEATH_PARTICLE_COUNT; i++)
 		{
 			// Evenly spread directions with a little jitter, so the burst reads as round.
-			float angle = ((float)i / (float)deathParticleCount + Random.Range(-0.03f, 0.03f)) * Mathf.PI * 2f;
+			float angle = ((float)i / (float)DEATH_PARTICLE_COUNT + Random.Range(-0.03f, 0.03f)) * Mathf.PI * 2f;
 			float speed = Random.Range(3f, 7f);
 			Vector2 particleVelocity = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * speed;
 
@@ -173,7 +173,7 @@ public class Player : MonoBehaviour
 		Camera mainCamera = Camera.main;
 		if (mainCamera != null)
 		{
-			ShakeObject.Create(mainCamera.gameObject, deathShakeStrength, deathShakeDuration);
+			ShakeObject.Create(mainCamera.gameObject, DEATH_SHAKE_STRENGTH, DEATH_SHAKE_DURATION);
 		}
 	}
 

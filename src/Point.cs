@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class Point : MonoBehaviour
 {
+	private const float DISABLED_ALPHA = 0.15f;
+
 	public enum State
 	{
 		Disabled,
@@ -19,7 +21,6 @@ public class Point : MonoBehaviour
 	/// </summary>
 	public Color Color = Color.white;
 	public RingMesh ringMesh = null;
-	public float disabledAlpha = 0.15f;
 
 	private State _currentState = State.Disabled;
 
@@ -92,7 +93,7 @@ public class Point : MonoBehaviour
 		Color ringColor = Color;
 		if (_currentState == State.Disabled)
 		{
-			ringColor.a = disabledAlpha;
+			ringColor.a = DISABLED_ALPHA;
 		}
 		ringMesh.color = ringColor;
 	}

@@ -12,7 +12,7 @@ public class SpikeWall : MonoBehaviour
 	/// <summary>
 	/// True for the ceiling row, false for the floor row.
 	/// </summary>
-	public bool IsTop
+	private bool IsTop
 	{
 		get { return transform.position.y > 0; }
 	}
@@ -21,7 +21,7 @@ public class SpikeWall : MonoBehaviour
 	/// The edge facing the room: the bottom of the ceiling row or the top of the floor row. For a
 	/// height of 1 at y = 4.5 that is 4.
 	/// </summary>
-	public float InnerEdge
+	private float InnerEdge
 	{
 		get
 		{
