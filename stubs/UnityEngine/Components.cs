@@ -256,8 +256,7 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24,
-		RGBA32
+		RGB24
 	}
 
 	public class Texture2D : Texture

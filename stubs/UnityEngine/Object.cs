@@ -331,21 +331,7 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return m_Enabled; }
-			set
-			{
-				if (m_Enabled != value)
-				{
-					m_Enabled = value;
-					if (value)
-					{
-						Host.Activate(this);
-					}
-					else
-					{
-						Host.Deactivate(this);
-					}
-				}
-			}
+			set { m_Enabled = value; }
 		}
 	}
 
