@@ -55,10 +55,7 @@ public class Crusher : MonoBehaviour
 
 	void Start()
 	{
-		if (gameHandler != null)
-		{
-			gameHandler.ScoreChanged += GameHandlerScoreChanged;
-		}
+		gameHandler.ScoreChanged += GameHandlerScoreChanged;
 	}
 
 	void Update()
@@ -85,11 +82,6 @@ public class Crusher : MonoBehaviour
 
 	private float HalfWidth(Transform wall, RectangleMesh wallMesh)
 	{
-		if (wallMesh == null)
-		{
-			return 0f;
-		}
-
 		return wallMesh.width * 0.5f * wall.localScale.x;
 	}
 

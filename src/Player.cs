@@ -65,11 +65,6 @@ public class Player : MonoBehaviour
 
 	public void Jump()
 	{
-		if (!alive)
-		{
-			return;
-		}
-
 		velocity.y = JUMP_SPEED;
 		OnJumped();
 	}
@@ -86,16 +81,10 @@ public class Player : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing when already dead. Listeners run before the effect and the Destroy, while the
-	/// player still exists.
+	/// Listeners run before the effect and the Destroy, while the player still exists.
 	/// </summary>
 	public void Kill()
 	{
-		if (!alive)
-		{
-			return;
-		}
-
 		alive = false;
 		allowJump = false;
 		_gravityEnabled = false;
@@ -122,28 +111,12 @@ public class Player : MonoBehaviour
 		GameObject[] coinObjects = GameObject.FindGameObjectsWithTag("Coin");
 		foreach (GameObject coinObject in coinObjects)
 		{
-			if (coinObject == null)
-			{
-				continue;
-			}
-
-			Coin coin = coinObject.GetComponent<Coin>();
-			if (coin == null)
-			{
-				continue;
-			}
-
 			// The coin grows in from a tiny scale, so its radius follows its current scale.
-			float coinRadius = 0f;
-			CircleMesh coinCircleMesh = coinObject.GetComponent<CircleMesh>();
-			if (coinCircleMesh != null)
-			{
-				coinRadius = coinCircleMesh.radius * coinObject.transform.localScale.x;
-			}
+			float coinRadius = coinObject.GetComponent<CircleMesh>().radius * coinObject.transform.localScale.x;
 
 			if (Vector2.Distance(transform.position, coinObject.transform.position) <= radius + coinRadius)
 			{
-				coin.Collect();
+				coinObject.GetComponent<Coin>().Collect();
 			}
 		}
 	}

@@ -16,9 +16,6 @@ public class Point : MonoBehaviour
 
 	public event System.Action<Point> StateChanged;
 
-	/// <summary>
-	/// A field, not a property, so a ThemeObjectColorer can drive it by name.
-	/// </summary>
 	public Color Color = Color.white;
 	public RingMesh ringMesh = null;
 
@@ -60,7 +57,7 @@ public class Point : MonoBehaviour
 
 	private bool IsTouching(Player player)
 	{
-		float ringRadius = ringMesh != null ? ringMesh.outerRadius * transform.localScale.x : 0f;
+		float ringRadius = ringMesh.outerRadius * transform.localScale.x;
 		return Vector2.Distance(transform.position, player.transform.position) <= player.radius + ringRadius;
 	}
 
@@ -72,10 +69,9 @@ public class Point : MonoBehaviour
 	{
 		CurrentState = State.Disabled;
 
-		float startRadius = ringMesh != null ? ringMesh.outerRadius * transform.localScale.x : 0.45f;
-		Material material = ringMesh != null ? ringMesh.material : null;
+		float startRadius = ringMesh.outerRadius * transform.localScale.x;
 		SimpleParticle particle = SimpleParticle.Create(transform.position + new Vector3(0, 0, 1f), 0.6f);
-		particle.AddBehaviour(new RingExplosionParticleBehaviour(startRadius, 1.6f, 0.2f, Color, material));
+		particle.AddBehaviour(new RingExplosionParticleBehaviour(startRadius, 1.6f, 0.2f, Color, ringMesh.material));
 
 		player.OnPointScored();
 	}
@@ -85,11 +81,6 @@ public class Point : MonoBehaviour
 	/// </summary>
 	private void UpdateRingColor()
 	{
-		if (ringMesh == null)
-		{
-			return;
-		}
-
 		Color ringColor = Color;
 		if (_currentState == State.Disabled)
 		{

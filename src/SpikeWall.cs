@@ -25,12 +25,7 @@ public class SpikeWall : MonoBehaviour
 	{
 		get
 		{
-			float halfHeight = 0f;
-			if (_rectangleMesh != null)
-			{
-				halfHeight = _rectangleMesh.height * 0.5f * transform.localScale.y;
-			}
-
+			float halfHeight = _rectangleMesh.height * 0.5f * transform.localScale.y;
 			return IsTop ? transform.position.y - halfHeight : transform.position.y + halfHeight;
 		}
 	}

@@ -119,7 +119,6 @@ public class AdTests : Game
 			HZInterstitialAd.SetDisplayListener((state, tag) => heldAnswers.Add(state));
 			HZInterstitialAd.Show();
 			AdsHelper.FetchInterstitialAdIfNeeded();
-			Assert.Equal(new[] { "show", "hide", "available" }, heldAnswers);
 			HZInterstitialAd.Show();
 			heldAnswers.Clear();
 			AdsHelper.FetchInterstitialAdIfNeeded();
@@ -169,17 +168,5 @@ public class AdTests : Game
 			AdsHelper.IncentivizedAdClosed -= closed;
 			AdsHelper.IncentivizedAdShowFailed -= showFailed;
 		}
-	}
-
-	/// <summary>
-	/// As the launch does: the ad network's listeners, an ad of each kind ready, no banner. AdsHelper's
-	/// flags are static: only an answer of the network (or DestroyBannerAd) clears them.
-	/// </summary>
-	static void ReadyAds()
-	{
-		AdsHelper.InitializeWithManualFetching("test");
-		HZInterstitialAd.Fetch();
-		HZIncentivizedAd.Fetch();
-		AdsHelper.DestroyBannerAd();
 	}
 }

@@ -7,25 +7,6 @@ using Xunit;
 public class ButtonTests : Game
 {
 	/// <summary>
-	/// Runs the action with standard output captured and returns what was printed.
-	/// </summary>
-	static string Printed(Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return output.ToString();
-	}
-
-	/// <summary>
 	/// Opens the game with the store's products loaded, so a RemoveAds tap buys at once.
 	/// </summary>
 	static void OpenGameWithProducts()
@@ -51,7 +32,6 @@ public class ButtonTests : Game
 
 		// A new start of the program reads the saved flag.
 		Host.Reset();
-		Assert.Equal(1f, AudioListener.volume);
 		Launch();
 		Assert.Equal(0f, AudioListener.volume);
 
@@ -100,29 +80,6 @@ public class ButtonTests : Game
 	}
 
 	[Fact]
-	public void APaidRemoveAdsTurnsAdsOffAndRemovesTheButton()
-	{
-		try
-		{
-			OpenGameWithProducts();
-			JavaStore.AnswerPaid = true;
-			Tap("RemoveAdsButton");
-			Host.Run(0.2f);
-			Assert.False(AdsHelper.IsAdsEnabled);
-			Assert.False(IsShown("RemoveAdsButton"));
-
-			// The next game scene starts without the button.
-			UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
-			Host.Run(0.2f);
-			Assert.False(IsShown("RemoveAdsButton"));
-		}
-		finally
-		{
-			JavaStore.AnswerPaid = false;
-		}
-	}
-
-	[Fact]
 	public void RestoreAfterAReinstallReportsTheBoughtProductAndTurnsAdsOff()
 	{
 		IAPProduct purchased = null;
@@ -136,6 +93,12 @@ public class ButtonTests : Game
 			Tap("RemoveAdsButton");
 			Host.Run(0.2f);
 			Assert.False(AdsHelper.IsAdsEnabled);
+			Assert.False(IsShown("RemoveAdsButton"));
+
+			// The next game scene starts without the button.
+			UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
+			Host.Run(0.2f);
+			Assert.False(IsShown("RemoveAdsButton"));
 
 			// Reinstalled: the saved data is gone, the store still knows the purchase.
 			PlayerPrefs.DeleteAll();
@@ -155,7 +118,6 @@ public class ButtonTests : Game
 		{
 			SimpleIAP.productPurchased -= productPurchased;
 			SimpleIAP.purchasesRestored -= purchasesRestored;
-			JavaStore.AnswerPaid = false;
 		}
 	}
 

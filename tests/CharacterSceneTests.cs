@@ -1,7 +1,5 @@
 // The character scene: the carousel, select, locked, the page-visit unlock and the random choice.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -88,20 +86,13 @@ public class CharacterSceneTests : Game
 		Assert.False(IsShown("SelectButton"));
 		GameObject oldScroller = Scroller.gameObject;
 
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
+		string printed = Printed(() =>
 		{
 			Tap("FacebookButton");
 			Host.Run(0.3f);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		});
 
-		Assert.Contains("SimpleSocial.openFacebookPage(" + Globals.FACEBOOK_PAGE_ID, output.ToString());
+		Assert.Contains("SimpleSocial.openFacebookPage(" + Globals.FACEBOOK_PAGE_ID, printed);
 		Assert.False(Globals.CharacterSystem.GetCharacterWithSaveKey("CHARACTER-FACEBOOK").IsLocked);
 		Assert.Equal("CHARACTER-FACEBOOK", PlayerPrefs.GetString("SELECTEDCHARACTER", ""));
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Heyzap;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,7 +19,6 @@ public abstract class Game
 		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
 		Host.Reset();
-		PlayerPrefs.DeleteAll();
 		if (!_registered)
 		{
 			_registered = true;
@@ -83,8 +83,9 @@ public abstract class Game
 	/// Taps as a player would to reach each point in turn until the score is reached (or the round
 	/// ends); returns the points in the order they were scored.
 	/// </summary>
-	protected static List<string> PlayTo(int score, float maxSeconds = 60f)
+	protected static List<string> PlayTo(int score)
 	{
+		const float maxSeconds = 60f;
 		List<string> scored = new List<string>();
 		GameHandler game = Handler;
 		float previousHeight = float.NaN;
@@ -127,5 +128,49 @@ public abstract class Game
 			Host.Frame();
 		}
 		Host.Run(1.5f);
+	}
+
+	/// <summary>
+	/// Keeps jumping into the ceiling spikes, so the round ends before the next point.
+	/// </summary>
+	protected static void DieAtTheCeiling()
+	{
+		for (int i = 0; i < 100 && Player != null; i++)
+		{
+			TapEmpty();
+			Host.Run(0.05f);
+		}
+		Die();
+	}
+
+	/// <summary>
+	/// As the launch does: the ad network's listeners, an ad of each kind ready, no banner. AdsHelper's
+	/// flags are static: only an answer of the network (or DestroyBannerAd) clears them.
+	/// </summary>
+	protected static void ReadyAds()
+	{
+		AdsHelper.InitializeWithManualFetching("test");
+		HZInterstitialAd.Fetch();
+		HZIncentivizedAd.Fetch();
+		AdsHelper.DestroyBannerAd();
+	}
+
+	/// <summary>
+	/// Runs the action with standard output captured and returns what was printed.
+	/// </summary>
+	protected static string Printed(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
 	}
 }

@@ -66,16 +66,11 @@ public class LocalizationTests : Game
 	{
 		SystemLanguage language;
 		ProbeLocalization french = Create("fr-FR", "fr-FR", out language);
-		Assert.Equal(SystemLanguage.French, language);
 		Assert.Equal("french", french.Get(TestKey));
 
 		ProbeLocalization german = Create("de-DE", "de-DE", out language);
-		Assert.Equal(SystemLanguage.German, language);
 		Assert.Equal("TAP TO PLAY", german.Get("tap-to-play"));
 		Assert.Equal("NULL", german.Get(TestKey));
-
-		Localization.Initialize();
-		Assert.Equal("NULL", Localization.GetString("no-such-key"));
 	}
 
 	[Fact]

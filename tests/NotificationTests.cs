@@ -1,5 +1,4 @@
 using System;
-using Heyzap;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -141,17 +140,6 @@ public class NotificationTests : Game
 	}
 
 	/// <summary>
-	/// As the launch does: the ad network's listeners and an ad of each kind ready. AdsHelper's
-	/// loading flags are static and only an answer of the network clears them.
-	/// </summary>
-	static void ReadyAds()
-	{
-		AdsHelper.InitializeWithManualFetching("test");
-		HZInterstitialAd.Fetch();
-		HZIncentivizedAd.Fetch();
-	}
-
-	/// <summary>
 	/// Restarts from the game-over panel and plays a round to the score (a fall from the bottom
 	/// point scores one more).
 	/// </summary>
@@ -161,16 +149,6 @@ public class NotificationTests : Game
 		Host.Run(0.5f);
 		TapEmpty();
 		PlayTo(score);
-		Die();
-	}
-
-	static void DieAtTheCeiling()
-	{
-		for (int i = 0; i < 100 && Player != null; i++)
-		{
-			TapEmpty();
-			Host.Run(0.05f);
-		}
 		Die();
 	}
 

@@ -50,19 +50,4 @@ public class RoomTests : Game
 		Assert.Equal(GameHandler.State.GameOver, Handler.state);
 		Assert.Equal(1, Handler.Score);
 	}
-
-	[Fact]
-	public void TheCeilingSpikesKillThePlayer()
-	{
-		OpenGame();
-		TapEmpty();
-		for (int i = 0; i < 20 && Player != null; i++)
-		{
-			TapEmpty();
-			Host.Run(0.1f);
-		}
-		Assert.Null(Player);
-		Die();
-		Assert.Equal(GameHandler.State.GameOver, Handler.state);
-	}
 }

@@ -107,17 +107,4 @@ public class TutorialTests : Game
 		Assert.True(IsShown("Tutorial"));
 		Assert.False(IsShown("MainMenu"));
 	}
-
-	/// <summary>
-	/// Keeps jumping into the ceiling spikes, so the round ends before the next point.
-	/// </summary>
-	static void DieAtTheCeiling()
-	{
-		for (int i = 0; i < 100 && Player != null; i++)
-		{
-			TapEmpty();
-			Host.Run(0.05f);
-		}
-		Die();
-	}
 }

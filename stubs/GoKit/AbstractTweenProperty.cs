@@ -18,12 +18,6 @@ public abstract class AbstractTweenProperty
 	}
 
 
-	public bool isRelative
-	{
-		get { return _isRelative; }
-	}
-
-
 	/// <summary>
 	/// Binds the property to its tween; called when the tween is made.
 	/// </summary>

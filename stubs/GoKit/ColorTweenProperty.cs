@@ -3,22 +3,20 @@ using UnityEngine;
 
 public class ColorTweenProperty : AbstractMemberTweenProperty
 {
-	private Color _value;
 	private Color _startValue;
 	private Color _endValue;
 
 
-	public ColorTweenProperty( string propertyName, Color endValue, bool isRelative = false )
-		: base( propertyName, typeof( Color ), isRelative )
+	public ColorTweenProperty( string propertyName, Color endValue )
+		: base( propertyName, typeof( Color ), false )
 	{
-		_value = endValue;
+		_endValue = endValue;
 	}
 
 
 	public override void prepareForUse()
 	{
 		_startValue = (Color)getValue();
-		_endValue = _isRelative ? new Color( _startValue.r + _value.r, _startValue.g + _value.g, _startValue.b + _value.b, _startValue.a + _value.a ) : _value;
 	}
 
 

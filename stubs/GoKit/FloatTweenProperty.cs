@@ -1,22 +1,20 @@
 // Stand-in for the GoKit tween library: FloatTweenProperty, tweens a float property or field (floatProp).
 public class FloatTweenProperty : AbstractMemberTweenProperty
 {
-	private float _value;
 	private float _startValue;
 	private float _endValue;
 
 
-	public FloatTweenProperty( string propertyName, float endValue, bool isRelative = false )
-		: base( propertyName, typeof( float ), isRelative )
+	public FloatTweenProperty( string propertyName, float endValue )
+		: base( propertyName, typeof( float ), false )
 	{
-		_value = endValue;
+		_endValue = endValue;
 	}
 
 
 	public override void prepareForUse()
 	{
 		_startValue = (float)getValue();
-		_endValue = _isRelative ? _startValue + _value : _value;
 	}
 
 

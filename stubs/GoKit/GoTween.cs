@@ -17,11 +17,6 @@ public class GoTween : AbstractGoTween
 
 	public GoTween( object target, float duration, GoTweenConfig config )
 	{
-		if( target == null )
-		{
-			throw new ArgumentNullException( "target" );
-		}
-
 		this.target = target;
 		this.duration = duration;
 		easeType = config.easeType;

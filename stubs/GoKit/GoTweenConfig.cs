@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Collects the properties, ease, update type and completion handler of a tween. Relative
-/// properties end at their start value plus the given value.
+/// Collects the properties, ease, update type and completion handler of a tween. A relative
+/// vector3YProp ends at its start value plus the given value.
 /// </summary>
 public class GoTweenConfig
 {
@@ -15,21 +15,21 @@ public class GoTweenConfig
 	public Action<AbstractGoTween> onCompleteHandler;
 
 
-	public GoTweenConfig floatProp( string propertyName, float endValue, bool isRelative = false )
+	public GoTweenConfig floatProp( string propertyName, float endValue )
 	{
-		return addTweenProperty( new FloatTweenProperty( propertyName, endValue, isRelative ) );
+		return addTweenProperty( new FloatTweenProperty( propertyName, endValue ) );
 	}
 
 
-	public GoTweenConfig vector3Prop( string propertyName, Vector3 endValue, bool isRelative = false )
+	public GoTweenConfig vector3Prop( string propertyName, Vector3 endValue )
 	{
-		return addTweenProperty( new Vector3TweenProperty( propertyName, endValue, isRelative ) );
+		return addTweenProperty( new Vector3TweenProperty( propertyName, endValue ) );
 	}
 
 
-	public GoTweenConfig vector3XProp( string propertyName, float endValue, bool isRelative = false )
+	public GoTweenConfig vector3XProp( string propertyName, float endValue )
 	{
-		return addTweenProperty( new Vector3AxisTweenProperty( propertyName, 0, endValue, isRelative ) );
+		return addTweenProperty( new Vector3AxisTweenProperty( propertyName, 0, endValue, false ) );
 	}
 
 
@@ -39,9 +39,9 @@ public class GoTweenConfig
 	}
 
 
-	public GoTweenConfig colorProp( string propertyName, Color endValue, bool isRelative = false )
+	public GoTweenConfig colorProp( string propertyName, Color endValue )
 	{
-		return addTweenProperty( new ColorTweenProperty( propertyName, endValue, isRelative ) );
+		return addTweenProperty( new ColorTweenProperty( propertyName, endValue ) );
 	}
 
 

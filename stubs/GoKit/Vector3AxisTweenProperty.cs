@@ -13,7 +13,7 @@ public class Vector3AxisTweenProperty : AbstractMemberTweenProperty
 	private float _endValue;
 
 
-	/// <param name="axis">0 for x, 1 for y, 2 for z.</param>
+	/// <param name="axis">0 for x, 1 for y.</param>
 	public Vector3AxisTweenProperty( string propertyName, int axis, float endValue, bool isRelative = false )
 		: base( propertyName, typeof( Vector3 ), isRelative )
 	{
@@ -25,7 +25,7 @@ public class Vector3AxisTweenProperty : AbstractMemberTweenProperty
 	public override void prepareForUse()
 	{
 		Vector3 current = (Vector3)getValue();
-		_startValue = ( _axis == 0 ) ? current.x : ( _axis == 1 ) ? current.y : current.z;
+		_startValue = ( _axis == 0 ) ? current.x : current.y;
 		_endValue = _isRelative ? _startValue + _value : _value;
 	}
 
@@ -34,25 +34,15 @@ public class Vector3AxisTweenProperty : AbstractMemberTweenProperty
 	{
 		Vector3 current = (Vector3)getValue();
 		float axisValue = ease( totalElapsedTime, _startValue, _endValue );
-		switch( _axis )
+		if( _axis == 0 )
 		{
-		case 0: current.x = axisValue; break;
-		case 1: current.y = axisValue; break;
-		default: current.z = axisValue; break;
+			current.x = axisValue;
+		}
+		else
+		{
+			current.y = axisValue;
 		}
 
 		setValue( current );
-	}
-
-
-	public override bool Equals( object obj )
-	{
-		return base.Equals( obj ) && ( (Vector3AxisTweenProperty)obj )._axis == _axis;
-	}
-
-
-	public override int GetHashCode()
-	{
-		return base.GetHashCode() ^ _axis;
 	}
 }

@@ -3,22 +3,20 @@ using UnityEngine;
 
 public class Vector3TweenProperty : AbstractMemberTweenProperty
 {
-	private Vector3 _value;
 	private Vector3 _startValue;
 	private Vector3 _endValue;
 
 
-	public Vector3TweenProperty( string propertyName, Vector3 endValue, bool isRelative = false )
-		: base( propertyName, typeof( Vector3 ), isRelative )
+	public Vector3TweenProperty( string propertyName, Vector3 endValue )
+		: base( propertyName, typeof( Vector3 ), false )
 	{
-		_value = endValue;
+		_endValue = endValue;
 	}
 
 
 	public override void prepareForUse()
 	{
 		_startValue = (Vector3)getValue();
-		_endValue = _isRelative ? new Vector3( _startValue.x + _value.x, _startValue.y + _value.y, _startValue.z + _value.z ) : _value;
 	}
 
 

@@ -16,11 +16,7 @@ public class JSONObject
 
 	public static JSONObject Create( string text )
 	{
-		JsonDocumentOptions options = new JsonDocumentOptions();
-		options.AllowTrailingCommas = true;
-		options.CommentHandling = JsonCommentHandling.Skip;
-
-		using( JsonDocument document = JsonDocument.Parse( text, options ) )
+		using( JsonDocument document = JsonDocument.Parse( text ) )
 		{
 			return FromElement( document.RootElement );
 		}

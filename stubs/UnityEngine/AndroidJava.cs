@@ -154,7 +154,6 @@ namespace UnityEngine
 						{ "isLoaded", (self, args) => _adLoaded },
 						{ "show", (self, args) => ShowAd() },
 					};
-					_classes["com.norritro.ads.InterstitialAd$Listener"] = new Dictionary<string, Func<object, object[], object>>();
 				}
 				return _classes;
 			}

@@ -12,10 +12,6 @@ namespace UnityEngine
 		internal static T Clone<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
 		{
 			GameObject source = original is Component ? ((Component)(Object)original).gameObject : original as GameObject;
-			if (source == null)
-			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<Component> added = new List<Component>();
 			GameObject clone = CloneObject(source, map, added);
@@ -78,7 +74,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || typeof(Delegate).IsAssignableFrom(field.FieldType))
+					if (!(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
 					{
 						continue;
 					}
@@ -89,7 +85,7 @@ namespace UnityEngine
 
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
-			if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().IsValueType)
+			if (value == null || value is string || value.GetType().IsValueType)
 			{
 				return value;
 			}
@@ -117,12 +113,6 @@ namespace UnityEngine
 				{
 					copy.Add(CopyValue(item, map));
 				}
-				return copy;
-			}
-			if (value.GetType().IsDefined(typeof(SerializableAttribute), false))
-			{
-				object copy = Activator.CreateInstance(value.GetType(), true);
-				CopyFields(value, copy, value.GetType(), map);
 				return copy;
 			}
 			return value;

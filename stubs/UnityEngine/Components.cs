@@ -72,18 +72,17 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		[SerializeField]
-		float m_Alpha = 1f;
+		float _alpha = 1f;
 
 		public float alpha
 		{
-			get { return m_Alpha; }
-			set { m_Alpha = Mathf.Clamp01(value); }
+			get { return _alpha; }
+			set { _alpha = Mathf.Clamp01(value); }
 		}
 	}
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
 	}
 
 	public class Sprite : Object
@@ -174,21 +173,10 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		float _length;
-
-		public float length { get { return _length; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			AudioClip clip = new AudioClip();
-			clip.name = name;
-			clip._length = (float)lengthSamples / frequency;
-			return clip;
-		}
 	}
 
 	/// <summary>
-	/// Plays nothing: it is playing for its clip's length of real time.
+	/// Plays nothing: no clip is ever made, so it is never playing.
 	/// </summary>
 	public class AudioSource : Behaviour
 	{
@@ -196,13 +184,11 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public float spatialBlend = 1f;
-		float _endTime = -1f;
 
-		public bool isPlaying { get { return clip != null && Time.realtimeSinceStartup < _endTime; } }
+		public bool isPlaying { get { return false; } }
 
 		public void Play()
 		{
-			_endTime = clip != null ? Time.realtimeSinceStartup + clip.length : -1f;
 		}
 	}
 
@@ -212,7 +198,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Plays from its creation (or Play) for duration seconds of game time.
+	/// Plays from its creation for duration seconds of game time.
 	/// </summary>
 	public class ParticleSystem : Component
 	{
@@ -220,11 +206,6 @@ namespace UnityEngine
 		float _startTime = Time.time;
 
 		public bool isPlaying { get { return Time.time - _startTime < duration; } }
-
-		public void Play()
-		{
-			_startTime = Time.time;
-		}
 	}
 
 	public class Texture : Object

@@ -234,20 +234,12 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (_building || !_inFrame)
-			{
-				if (!_pendingWakes.Contains(component))
-				{
-					_pendingWakes.Add(component);
-				}
-				return;
-			}
 			if (!behaviour._awoken)
 			{
 				behaviour._awoken = true;
 				Send(behaviour, "Awake");
 			}
-			if (behaviour.enabled && !behaviour._onEnableCalled && !behaviour._destroyed && behaviour.gameObject.activeInHierarchy)
+			if (!behaviour._onEnableCalled && !behaviour._destroyed && behaviour.gameObject.activeInHierarchy)
 			{
 				behaviour._onEnableCalled = true;
 				Send(behaviour, "OnEnable");
@@ -321,10 +313,6 @@ namespace UnityEngine
 
 		static void DestroyComponent(Component component)
 		{
-			if (component._destroyed)
-			{
-				return;
-			}
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour != null)
 			{
@@ -482,7 +470,7 @@ namespace UnityEngine
 
 		static bool IsRunning(MonoBehaviour behaviour)
 		{
-			return !behaviour._destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+			return !behaviour._destroyed && behaviour.gameObject.activeInHierarchy;
 		}
 
 		static bool IsAlive(Object obj)
@@ -525,11 +513,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				object result = method.Invoke(target, args);
-				if (result is IEnumerator && target is MonoBehaviour)
-				{
-					StartCoroutine((MonoBehaviour)target, (IEnumerator)result);
-				}
+				method.Invoke(target, args);
 			}
 			catch (TargetInvocationException e)
 			{

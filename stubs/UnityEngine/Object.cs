@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		internal static bool IsAlive(Object obj) { return !(obj is null) && !obj._destroyed; }
 
@@ -55,11 +54,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -82,10 +76,6 @@ namespace UnityEngine
 		internal bool _asset;
 		string _tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -104,7 +94,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return _transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -160,14 +149,6 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			if (type == typeof(RectTransform))
-			{
-				if (!(_transform is RectTransform))
-				{
-					_transform.ReplaceWith(new RectTransform());
-				}
-				return _transform;
-			}
 			Component component = (Component)Activator.CreateInstance(type, true);
 			component._gameObject = this;
 			_components.Add(component);
@@ -185,18 +166,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in _components)
-			{
-				if (type.IsInstanceOfType(c) && !c._destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
 		}
 
 		public Component GetComponent(string typeName)
@@ -308,13 +277,6 @@ namespace UnityEngine
 		public override string name
 		{
 			get { return _gameObject.name; }
-			set { _gameObject.name = value; }
-		}
-
-		public string tag
-		{
-			get { return _gameObject.tag; }
-			set { _gameObject.tag = value; }
 		}
 
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
@@ -325,14 +287,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		[SerializeField]
-		bool m_Enabled = true;
-
-		public bool enabled
-		{
-			get { return m_Enabled; }
-			set { m_Enabled = value; }
-		}
 	}
 
 	/// <summary>

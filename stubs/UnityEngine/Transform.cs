@@ -117,31 +117,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>
-		/// Puts another transform in this one's place on its object, keeping the values and the
-		/// hierarchy (adding a RectTransform does this).
-		/// </summary>
-		internal void ReplaceWith(Transform other)
-		{
-			other._gameObject = _gameObject;
-			other._localPosition = _localPosition;
-			other._localRotation = _localRotation;
-			other._localScale = _localScale;
-			other._parent = _parent;
-			other._children = _children;
-			if (_parent != null)
-			{
-				_parent._children[_parent._children.IndexOf(this)] = other;
-			}
-			foreach (Transform child in _children)
-			{
-				child._parent = other;
-			}
-			_gameObject._components[_gameObject._components.IndexOf(this)] = other;
-			_gameObject._transform = other;
-			_destroyed = true;
-		}
-
 		internal void CopyLocalValues(Transform from)
 		{
 			_localPosition = from._localPosition;

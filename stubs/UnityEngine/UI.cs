@@ -19,25 +19,25 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		[SerializeField]
-		Color m_Color = Color.white;
+		Color _color = Color.white;
 
 		public virtual Color color
 		{
-			get { return m_Color; }
-			set { m_Color = value; }
+			get { return _color; }
+			set { _color = value; }
 		}
 	}
 
 	public class Text : Graphic
 	{
 		[SerializeField]
-		string m_Text = string.Empty;
+		string _text = string.Empty;
 		public int fontSize = 40;
 
 		public virtual string text
 		{
-			get { return m_Text; }
-			set { m_Text = value ?? string.Empty; }
+			get { return _text; }
+			set { _text = value ?? string.Empty; }
 		}
 	}
 
