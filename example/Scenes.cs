@@ -71,9 +71,9 @@ public static class Scenes
 		Camera camera = MainCamera();
 
 		ThemeHandler themes = Root("ThemeHandler").AddComponent<ThemeHandler>();
-		themes.Themes.Add(Theme(new Color(0.16f, 0.5f, 0.73f), new Color(0.95f, 0.77f, 0.06f)));
-		themes.Themes.Add(Theme(new Color(0.56f, 0.27f, 0.68f), new Color(0.18f, 0.8f, 0.44f)));
-		themes.Themes.Add(Theme(new Color(0.91f, 0.3f, 0.24f), new Color(0.2f, 0.29f, 0.37f)));
+		themes.Themes.Add(Theme(new Color(0.16f, 0.5f, 0.73f), new Color(0.95f, 0.77f, 0.06f), new Color(0.08f, 0.25f, 0.37f)));
+		themes.Themes.Add(Theme(new Color(0.56f, 0.27f, 0.68f), new Color(0.18f, 0.8f, 0.44f), new Color(0.28f, 0.14f, 0.34f)));
+		themes.Themes.Add(Theme(new Color(0.91f, 0.3f, 0.24f), new Color(0.2f, 0.29f, 0.37f), new Color(0.46f, 0.15f, 0.12f)));
 
 		// The canvas: menu, labels, buttons and pop-ups, in world units of 100 px.
 		GameObject canvas = Root("Canvas", typeof(RectTransform));
@@ -108,7 +108,7 @@ public static class Scenes
 		Text bestLabel = Label("BestLabel", gameOver.transform, 0f, 1.9f, null);
 		bestLabel.gameObject.AddComponent<UIContentFitter>().MaxWidth = 300f;
 		Button("ShareButton", gameOver.transform, 0f, -2.4f).gameObject.AddComponent<ShareButtonHandler>();
-		Transform notificationParent = Ui("Notifications", gameOver.transform, 0f, 0.6f).transform;
+		Transform notificationParent = Ui("Notifications", canvas.transform, 0f, 0.6f).transform;
 
 		CanvasGroup tutorial = Group("Tutorial", canvas.transform);
 		Label("TutorialText", tutorial.transform, 0f, 1.5f, "tutorial");
@@ -316,11 +316,12 @@ public static class Scenes
 		colorer.TargetThemeColor = color;
 	}
 
-	static ThemeHandler.Theme Theme(Color color1, Color color2)
+	static ThemeHandler.Theme Theme(Color color1, Color color2, Color color3)
 	{
 		ThemeHandler.Theme theme = new ThemeHandler.Theme();
 		theme.Color1 = color1;
 		theme.Color2 = color2;
+		theme.Color3 = color3;
 		return theme;
 	}
 

@@ -5,7 +5,7 @@ namespace Heyzap
 	{
 		public delegate void AdDisplayListener( string adState, string adTag );
 
-		private static readonly HZAdUnit _unit = new HZAdUnit( "incentivized", "show", "incentivized_result_complete", "hide" );
+		private static readonly HZAdUnit _unit = new HZAdUnit( "incentivized", "show", "audio_starting", "incentivized_result_complete", "audio_finished", "hide" );
 
 		public static void SetDisplayListener( AdDisplayListener listener )
 		{

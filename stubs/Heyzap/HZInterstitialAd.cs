@@ -5,7 +5,7 @@ namespace Heyzap
 	{
 		public delegate void AdDisplayListener( string adState, string adTag );
 
-		private static readonly HZAdUnit _unit = new HZAdUnit( "interstitial", "show", "hide" );
+		private static readonly HZAdUnit _unit = new HZAdUnit( "interstitial", "show", "audio_starting", "audio_finished", "hide" );
 
 		public static void SetDisplayListener( AdDisplayListener listener )
 		{
