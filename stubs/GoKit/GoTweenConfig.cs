@@ -29,7 +29,7 @@ public class GoTweenConfig
 
 	public GoTweenConfig vector3XProp( string propertyName, float endValue )
 	{
-		return addTweenProperty( new Vector3AxisTweenProperty( propertyName, 0, endValue, false ) );
+		return addTweenProperty( new Vector3AxisTweenProperty( propertyName, 0, endValue ) );
 	}
 
 
