@@ -10,7 +10,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ShareRewardNotification : Notification
 {
-  private const string TIME_SHOWN_SAVE_KEY = "FRG-SKFRGTMERCVD1044757";
+  private const string TIME_SHOWN_SAVE_KEY = "SHRRWRD-TMSHWN572947";
   private const string AMOUNT_OF_TIMES_RECEIVED_SAVE_KEY = "SHRRWRD-AMTRCVED035853975";
   private const string ANALYTICS_SHOW_KEY = "Share Reward Show";
   private const string ANALYTICS_SUCCEEDED_KEY = "Share Reward Succeeded";

@@ -112,6 +112,8 @@ public class NotificationTests : Game
 		SetCounters(coins: 0, gamesPlayed: 0);
 		Globals.AppLaunchCount = 2;
 		PlayerPrefs.SetInt("HGHSCRSVKAMTSCR266", 5);
+		// A gift claimed just now doesn't hold the share reward back.
+		PlayerPrefs.SetString(FreeGiftTimeReceivedKey, DateTime.Now.ToBinary().ToString());
 		OpenGame();
 		TapEmpty();
 		PlayTo(1);
