@@ -84,7 +84,10 @@ public class CharacterUnlockNotification : Notification
 			var character = lockedCharactersWithUnlockTypes[Random.Range(0, lockedCharactersWithUnlockTypes.Count)];
 			character.Unlock();
 			Globals.CharacterSystem.SelectedCharacter = character;
-			_menuHandler.ScreenFlash(Color.white, 1, 0.66f);
+			if (_menuHandler != null)
+			{
+				_menuHandler.ScreenFlash(Color.white, 1, 0.66f);
+			}
 
 			// The coins are taken only when a character was actually unlocked.
 			Coins.Value -= 100;

@@ -30,7 +30,10 @@ public class ColorBlinkImage : MonoBehaviour
 		{
 			_timer = 0;
 			_state *= -1;
-			Image.color = _state > 0 ? NormalColor : BlinkColor;
+			if (Image != null)
+			{
+				Image.color = _state > 0 ? NormalColor : BlinkColor;
+			}
 		}
 	}
 

@@ -137,7 +137,10 @@ public class FreeGiftNotification : Notification
 
 	    ReceivedLabel.text = "+" + reward;
 
-		_menuHandler.ScreenFlash(Color.white, 1f, 0.5f);
+		if (_menuHandler != null)
+		{
+			_menuHandler.ScreenFlash(Color.white, 1f, 0.5f);
+		}
 
 		AmountOfTimesReceived++;
 

@@ -58,8 +58,12 @@ public abstract class Localization
 			return;
 		}
 		
-		// Always builds the Android variant; this method never picks LocalizationDummy.
+		// The Android variant on an Android player, LocalizationDummy in the editor and elsewhere.
+#if UNITY_ANDROID && !UNITY_EDITOR
 		_instance = new LocalizationAndroid();
+#else
+		_instance = new LocalizationDummy();
+#endif
 	}
 
 	static public string GetString(string key) {

@@ -51,18 +51,28 @@ public abstract class NorritroInterstitialAd : MonoBehaviour
 	/// </summary>
 	public static void LoadAndShow(string appID)
 	{
-		// Declared first as null so the lambda can refer to itself when unsubscribing.
+		// Declared first as null so the lambdas can refer to themselves when unsubscribing.
 		Action loadedHandler = null;
+		Action loadFailedHandler = null;
 
 		loadedHandler = () =>
 		{
-			// Removes itself before showing, so it shows only once. After a load failure it stays
-			// subscribed, and the next Loaded event shows the ad.
+			// Removes both handlers before showing, so it shows only once.
 			Loaded -= loadedHandler;
+			LoadFailed -= loadFailedHandler;
 			Show();
 		};
 
+		// A failed load removes both handlers too, so a later call's load doesn't show the ad once
+		// more for this call.
+		loadFailedHandler = () =>
+		{
+			Loaded -= loadedHandler;
+			LoadFailed -= loadFailedHandler;
+		};
+
 		Loaded += loadedHandler;
+		LoadFailed += loadFailedHandler;
 
 		Load(appID);
 	}
@@ -83,7 +93,11 @@ public abstract class NorritroInterstitialAd : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		
 		// Add the platform specific daughter class
+#if UNITY_ANDROID && !UNITY_EDITOR
 		_instance = gameObject.AddComponent<NorritroInterstitialAdAndroid>();
+#else
+		_instance = gameObject.AddComponent<NorritroInterstitialAdDummy>();
+#endif
 	}
 
 	protected virtual void OnLoaded(string message)

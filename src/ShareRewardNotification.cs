@@ -166,7 +166,10 @@ public class ShareRewardNotification : Notification
 
     ReceivedLabel.text = "+" + amount.ToString();
 
-    _menuHandler.ScreenFlash(Color.white, 1f, 0.5f);
+    if(_menuHandler != null)
+    {
+      _menuHandler.ScreenFlash(Color.white, 1f, 0.5f);
+    }
 
 
     AmountOfTimesReceived++;

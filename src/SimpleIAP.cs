@@ -208,8 +208,12 @@ public abstract class SimpleIAP : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		
 		// Add the platform specific daughter class
+#if UNITY_ANDROID && !UNITY_EDITOR
 		_instance = gameObject.AddComponent<SimpleIAPAndroid>();
 		((SimpleIAPAndroid)_instance).initialize(_androidBase64publicKey);
+#else
+		_instance = gameObject.AddComponent<SimpleIAPDummy>();
+#endif
 	}
 
 	/// <summary>

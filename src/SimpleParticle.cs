@@ -49,10 +49,9 @@ public class SimpleParticle : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		// The count is read once, so behaviours removed during this loop can run past the list's
-		// end.
-		int behaviourCount = _behaviours.Count;
-		for (int i = 0; i < behaviourCount; i++)
+		// The count is read on every pass, so behaviours removed during this loop don't run the
+		// index past the list's end.
+		for (int i = 0; i < _behaviours.Count; i++)
 		{
 			_behaviours[i].Update();
 		}
@@ -75,8 +74,7 @@ public class SimpleParticle : MonoBehaviour
 		alive = false;
 		life = 0f;
 
-		int behaviourCount = _behaviours.Count;
-		for (int i = 0; i < behaviourCount; i++)
+		for (int i = 0; i < _behaviours.Count; i++)
 		{
 			_behaviours[i].End();
 		}

@@ -224,7 +224,11 @@ public abstract class SimpleSocial : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		
 		// Add the platform specific daughter class
+#if UNITY_ANDROID && !UNITY_EDITOR
 		_instance = gameObject.AddComponent<SimpleSocialAndroid>();
+#else
+		_instance = gameObject.AddComponent<SimpleSocialDummy>();
+#endif
 	}
 
 	/// <summary>

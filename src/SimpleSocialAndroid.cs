@@ -186,6 +186,9 @@ public class SimpleSocialAndroid : SimpleSocial
 		if(javaSimpleSocialClass != null)
 		{
 			javaSimpleSocialClass.Dispose();
+			// A later component creates and initializes the class again.
+			javaSimpleSocialClass = null;
+			initialized = false;
 		}
 	}
 }

@@ -53,8 +53,9 @@ public class TimeScaleTweenProperty : AbstractTweenProperty
 
 	public override void tick( float totalElapsedTime )
 	{
-		// With a linear ease, going from 1 to 0.2 gives 0.6 at the halfway point.
-		float val = _easeFunction( totalElapsedTime, startValue, endValue - startValue, _ownerTween.duration );
+		// With a linear ease, going from 1 to 0.2 gives 0.6 at the halfway point. A relative end value
+		// is the change itself.
+		float val = _easeFunction( totalElapsedTime, startValue, _isRelative ? endValue : endValue - startValue, _ownerTween.duration );
 		Time.timeScale = val;
 	}
 }

@@ -12,7 +12,7 @@ public class Utils
 
 		for( int i = digits.Length - 1, count = 0; i >= 0; --i, ++count )
 		{
-			string separator = ( count != 0 && count % 3 == 0 ) ? " " : string.Empty;
+			string separator = ( count != 0 && count % 3 == 0 && digits[ i ] != '-' ) ? " " : string.Empty;
 			result = digits[ i ] + separator + result;
 		}
 

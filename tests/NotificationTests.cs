@@ -133,6 +133,33 @@ public class NotificationTests : Game
 		Assert.False(IsShown("ShareRewardButton"));
 	}
 
+	[Fact]
+	public void PopUpsOnACanvasWithoutAMenuHandlerStillCountTheirRewards()
+	{
+		ReadyAds();
+		SetCounters(coins: 0, gamesPlayed: 0);
+		OpenGame();
+		GameObject canvas = new GameObject("PlainCanvas", typeof(RectTransform));
+		canvas.AddComponent<Canvas>();
+		canvas.AddComponent<UnityEngine.UI.CanvasScaler>().referencePixelsPerUnit = 100f;
+		NotificationSystem system = Handler.notificationSystem;
+		FreeGiftNotification gift = (FreeGiftNotification)system.NotificationPrefabs.Find(n => n is FreeGiftNotification);
+		VideoRewardNotification video = (VideoRewardNotification)system.NotificationPrefabs.Find(n => n is VideoRewardNotification);
+		Notification[] prefabs = { gift, video };
+		string[] buttons = { "GiftButton", "VideoButton" };
+		for (int i = 0; i < prefabs.Length; i++)
+		{
+			Notification popUp = system.InstantiateNotification(prefabs[i], canvas.transform);
+			Host.Run(0.5f);
+			Tap(buttons[i]);
+			Host.Run(0.5f);
+			UnityEngine.Object.Destroy(popUp.gameObject);
+		}
+		Assert.Equal(200, Coins.Value);
+		Assert.Equal(1, gift.AmountOfTimesReceived);
+		Assert.Equal(1, video.AmountOfTimesReceived);
+	}
+
 	static void SetCounters(int coins, int gamesPlayed)
 	{
 		Coins.Value = coins;

@@ -24,4 +24,32 @@ public class RoundTests : Game
 		Assert.Equal(GameHandler.State.MainMenu, Handler.state);
 		Assert.Equal(0, Handler.Score);
 	}
+
+	/// <summary>
+	/// Takes itself off its particle on its first update, as a finished effect would.
+	/// </summary>
+	class OneUpdateBehaviour : SimpleParticleBehaviour
+	{
+		public int Updates;
+
+		public override void Update()
+		{
+			Updates++;
+			particle.RemoveBehaviour(this);
+		}
+	}
+
+	[Fact]
+	public void AParticleBehaviourMayTakeItselfOffWhileTheParticleUpdates()
+	{
+		SimpleParticle particle = SimpleParticle.Create(Vector3.zero, 1f);
+		OneUpdateBehaviour first = new OneUpdateBehaviour();
+		OneUpdateBehaviour second = new OneUpdateBehaviour();
+		particle.AddBehaviour(first);
+		particle.AddBehaviour(second);
+		string printed = Printed(() => Host.Run(0.1f));
+		Assert.DoesNotContain("Exception", printed);
+		Assert.Equal(1, first.Updates);
+		Assert.Equal(1, second.Updates);
+	}
 }
