@@ -63,8 +63,7 @@ public abstract class NorritroInterstitialAd : MonoBehaviour
 			Show();
 		};
 
-		// A failed load removes both handlers too, so a later call's load doesn't show the ad once
-		// more for this call.
+		// A failed load removes both handlers too, so this call can't show the ad on a later load.
 		loadFailedHandler = () =>
 		{
 			Loaded -= loadedHandler;
