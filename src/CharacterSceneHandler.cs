@@ -32,15 +32,15 @@ public class CharacterSceneHandler : MonoBehaviour {
         NameLabel.text = string.Empty;
         AmountLabel.text = Globals.CharacterSystem.GetUnlockedCharacters().Count + " / " + Globals.CharacterSystem.GetAllCharacters().Count;
 
-        Character selectedCharacterGameObject = null;
+        Character selectedCharacter = null;
 
-        var _allCharacters = new List<Character>();
+        var allCharacters = new List<Character>();
         // Random option is always item 0, ahead of every real character.
-        _allCharacters.Add(RandomCharacterPrefab);
-        _allCharacters.AddRange(Globals.CharacterSystem.GetAllCharacters());
+        allCharacters.Add(RandomCharacterPrefab);
+        allCharacters.AddRange(Globals.CharacterSystem.GetAllCharacters());
 
-        for (int i = 0, l = _allCharacters.Count; i < l; i++) {
-            Character character = _allCharacters[i];
+        for (int i = 0, l = allCharacters.Count; i < l; i++) {
+            Character character = allCharacters[i];
 
             GameObject g = null;
             // Locked entries show a placeholder prefab; a bare Character copies the fields later
@@ -66,7 +66,7 @@ public class CharacterSceneHandler : MonoBehaviour {
 
             // Matched against the source character, but the scroller receives the instance g.
             if (character == Globals.CharacterSystem.SelectedCharacter) {
-                selectedCharacterGameObject = g.GetComponent<Character>();
+                selectedCharacter = g.GetComponent<Character>();
             }
         }
 
@@ -75,10 +75,10 @@ public class CharacterSceneHandler : MonoBehaviour {
         Scroller.ItemSelected += ItemSelected;
         Scroller.ItemDeselected += ItemDeselected;
 
-        if (selectedCharacterGameObject != null) {
+        if (selectedCharacter != null) {
             // Centres the stored choice without animation; subscribing first means ItemSelected
             // still updates label and buttons.
-            Scroller.SetSelectedItemInstantly(selectedCharacterGameObject.gameObject);
+            Scroller.SetSelectedItemInstantly(selectedCharacter.gameObject);
         }
 
         CloseButton.Click += ButtonClicked;

@@ -60,13 +60,13 @@ public class CharacterUnlockNotification : Notification
 		tween = Go.to(transform, 2, new GoTweenConfig().vector3Prop("localScale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
 		_tweens.Add(tween);
 
-		Button.Click += CLickButton;
+		Button.Click += ClickButton;
 	}
 
-	void CLickButton(MenuButton button)
+	void ClickButton(MenuButton button)
 	{
 		// Unsubscribed at once so a second tap cannot spend coins twice.
-		Button.Click -= CLickButton;
+		Button.Click -= ClickButton;
 
 		Button.Locked = true;
 		Button.gameObject.SetActive(false);

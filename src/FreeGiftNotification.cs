@@ -113,13 +113,13 @@ public class FreeGiftNotification : Notification
 		tween = Go.to(transform, 2, new GoTweenConfig().vector3Prop("localScale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
 		_tweens.Add(tween);
 
-		Button.Click += CLickButton;
+		Button.Click += ClickButton;
 	}
 
-	void CLickButton(MenuButton button)
+	void ClickButton(MenuButton button)
 	{
 		// Unsubscribed at once so the gift cannot be claimed twice.
-		Button.Click -= CLickButton;
+		Button.Click -= ClickButton;
 
 		Button.Locked = true;
 		GiftObject.SetActive(false);

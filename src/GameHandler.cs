@@ -395,12 +395,12 @@ public class GameHandler : MonoBehaviour
 			return;
 		}
 		
-		int yMuliplier = position.y > 0 ? 1 : -1;
+		int yMultiplier = position.y > 0 ? 1 : -1;
 		
 		Vector3 arrowPosition = new Vector3(0, 0, 5);
-		arrowPosition.y = 3.2f * yMuliplier;
+		arrowPosition.y = 3.2f * yMultiplier;
 		tutorialArrowObject.transform.position = arrowPosition;
-		tutorialArrowObject.transform.localScale = new Vector3(1, yMuliplier, 1);
+		tutorialArrowObject.transform.localScale = new Vector3(1, yMultiplier, 1);
 		
 		tutorialArrowObject.SetActive(true);
 		

@@ -11,14 +11,14 @@ public class Pumpkin : MonoBehaviour {
     public Sprite[] PumpkinSprites;
 
     float _offsetRotationTime, _maxRotation, _rotationSpeed;
-    float _pumpkingRotationSpeed;
+    float _pumpkinRotationSpeed;
 
     void Awake() {
         // Random phase so pumpkins spawned together don't swing in step.
         _offsetRotationTime = Random.Range(0f, Mathf.PI * 2f);
         _maxRotation = Random.Range(1f, 10f);
         _rotationSpeed = Random.Range(0.2f, 1f);
-        _pumpkingRotationSpeed = Random.Range(0.2f, 1f);
+        _pumpkinRotationSpeed = Random.Range(0.2f, 1f);
         
         float stringLength = Random.Range(0.8f, 2.6f);
         // Pumpkin and line move down by the same amount so the string still reaches the pumpkin.
@@ -43,6 +43,6 @@ public class Pumpkin : MonoBehaviour {
         transform.localRotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.time * _rotationSpeed + _offsetRotationTime) * _maxRotation);
         // No phase offset here, so the pumpkin's own swing is not desynchronized like the
         // string's.
-        PumpkinSpriteRenderer.transform.localRotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.time * _pumpkingRotationSpeed) * _maxRotation);
+        PumpkinSpriteRenderer.transform.localRotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.time * _pumpkinRotationSpeed) * _maxRotation);
     }
 }

@@ -17,7 +17,7 @@ public class ShareRewardNotification : Notification
   private const double TIME_DELAY = 15.0;
   private const double NEW_HIGHSCORE_TIME_DELAY = 5.0;
 
-  private int STEP_COUNT;
+  private int _stepCount;
 
   public AudioClip rewardAudioClip;
   public MenuButton Button;
@@ -53,10 +53,10 @@ public class ShareRewardNotification : Notification
   {
     Weight = 0;
 
-    STEP_COUNT++;
+    _stepCount++;
     // On the first app launch the first 15 steps never offer a share, so a new player sees some
     // rounds first.
-    if(Globals.AppLaunchCount < 2 && STEP_COUNT < 16)
+    if(Globals.AppLaunchCount < 2 && _stepCount < 16)
     {
       return;
     }
@@ -110,13 +110,13 @@ public class ShareRewardNotification : Notification
 
     SimpleSocial.ShareDialogClosed += ShareDialogClosed;
 
-    Button.Click += CLickButton;
+    Button.Click += ClickButton;
 
     GameAnalyticsSDK.GameAnalytics.NewDesignEvent(ANALYTICS_SHOW_KEY, 1f);
   }
 
 
-  private void CLickButton (MenuButton button)
+  private void ClickButton (MenuButton button)
   {
     // The screenshot is written only once, so a retry after a cancelled share reuses the same
     // image.
@@ -151,7 +151,7 @@ public class ShareRewardNotification : Notification
 
     GameAnalyticsSDK.GameAnalytics.NewDesignEvent(ANALYTICS_SUCCEEDED_KEY, 1f);
 
-    Button.Click -= CLickButton;
+    Button.Click -= ClickButton;
     Button.Locked = true;
     Button.gameObject.SetActive(false);
     ReceivedObject.SetActive(true);

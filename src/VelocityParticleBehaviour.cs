@@ -23,9 +23,9 @@ public class VelocityParticleBehaviour : SimpleParticleBehaviour
 
 		velocity += gravity * Time.deltaTime;
 		
-		Vector3 localPosition = particle.transform.position;
-		localPosition += new Vector3(velocity.x * Time.deltaTime, velocity.y * Time.deltaTime, 0);
-		particle.transform.position = localPosition;
+		Vector3 position = particle.transform.position;
+		position += new Vector3(velocity.x * Time.deltaTime, velocity.y * Time.deltaTime, 0);
+		particle.transform.position = position;
 		
 		// Damping stops below 0.01 on each axis, but gravity still acts.
 		if (Mathf.Abs(velocity.x) > 0.01f)

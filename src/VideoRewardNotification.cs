@@ -38,8 +38,8 @@ public class VideoRewardNotification : Notification
   {
     // Offered only on the step just before an interstitial would show, e.g. with 5 as the
     // interval, when the count modulo 5 is 4.
-    int reminder = Globals.InterstitialAdStepCount % Globals.ShowInterstitialAdOnStepCount;
-    if(AdsHelper.IsIncentivizedAdAvailable && reminder == Globals.ShowInterstitialAdOnStepCount - 1)
+    int remainder = Globals.InterstitialAdStepCount % Globals.ShowInterstitialAdOnStepCount;
+    if(AdsHelper.IsIncentivizedAdAvailable && remainder == Globals.ShowInterstitialAdOnStepCount - 1)
     {
       Weight = 100;
     }
@@ -70,24 +70,24 @@ public class VideoRewardNotification : Notification
     tween = Go.to(transform, 2f, new GoTweenConfig().vector3Prop("localScale", Vector3.one).setEaseType(GoEaseType.ElasticOut));
     _tweens.Add(tween);
 
-    Button.Click += CLickButton;
+    Button.Click += ClickButton;
 
-    AdsHelper.IncentivizedAdCompleted += IncentivicedAdCompleted;
-    AdsHelper.IncentivizedAdFailed += IncentivicedAdFailed;
+    AdsHelper.IncentivizedAdCompleted += IncentivizedAdCompleted;
+    AdsHelper.IncentivizedAdFailed += IncentivizedAdFailed;
   }
 
 
-  private void CLickButton (MenuButton button)
+  private void ClickButton (MenuButton button)
   {
     // The button is removed at once so one click cannot start the ad twice.
-    Button.Click -= CLickButton;
+    Button.Click -= ClickButton;
     Button.Locked = true;
     Button.gameObject.SetActive(false);
 
     AdsHelper.ShowIncentivizedAdIfAvailable();
   }
 
-  private void IncentivicedAdCompleted ()
+  private void IncentivizedAdCompleted ()
   {
     ReceivedObject.SetActive(true);
 
@@ -116,7 +116,7 @@ public class VideoRewardNotification : Notification
     _tweens.Add(tween);
   }
 
-  private void IncentivicedAdFailed ()
+  private void IncentivizedAdFailed ()
   {
     // On failure only the title is hidden; the button stays gone, so no retry from this pop-up.
     TitleLabel.gameObject.SetActive(false);
@@ -126,8 +126,8 @@ public class VideoRewardNotification : Notification
   void OnDestroy()
   {
     // The ad events are static-style and outlive this object, so they must be unsubscribed.
-    AdsHelper.IncentivizedAdCompleted -= IncentivicedAdCompleted;
-    AdsHelper.IncentivizedAdFailed -= IncentivicedAdFailed;
+    AdsHelper.IncentivizedAdCompleted -= IncentivizedAdCompleted;
+    AdsHelper.IncentivizedAdFailed -= IncentivizedAdFailed;
     if(_menuHandler != null && Button != null)
     {
       _menuHandler.RemoveButton(Button);
