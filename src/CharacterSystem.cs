@@ -188,7 +188,7 @@ public class CharacterSystem
 
   public Character InstantiateCharacter (Character characterPrefab)
   {
-    GameObject characterGameObject = GameObject.Instantiate(characterPrefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+    GameObject characterGameObject = GameObject.Instantiate(characterPrefab.gameObject, Vector3.zero, Quaternion.identity);
     // Keeps the prefab name without Unity's "(Clone)" suffix.
     characterGameObject.name = characterPrefab.name;
     return characterGameObject.GetComponent<Character>();

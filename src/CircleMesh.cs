@@ -48,7 +48,7 @@ public class CircleMesh : MonoBehaviour
 		
 		for (int v = 1; v <= _segments; ++v)
 		{
-			float a = (float)v / (float)_segments * Mathf.PI * 2f;
+			float a = (float)v / _segments * Mathf.PI * 2f;
 			float cos = Mathf.Cos(a);
 			float sin = Mathf.Sin(a);
 			_vertices[v].x = cos * _radius;

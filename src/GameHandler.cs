@@ -508,7 +508,7 @@ public class GameHandler : MonoBehaviour
 			}
 		}
 		
-		_currentCoin = ((GameObject) Instantiate(coinPrefab)).GetComponent<Coin>();
+		_currentCoin = Instantiate(coinPrefab).GetComponent<Coin>();
 		_currentCoin.transform.position = new Vector3(0, y, 0);
 		_currentCoin.Collected += CoinCollected;
 	}
@@ -685,7 +685,7 @@ public class GameHandler : MonoBehaviour
 		
 		Globals.ScoreToShare = _score;
 		// With no highscore yet this divides by zero and gives Infinity or NaN, not an exception.
-		Globals.PreviousScoreToHighScorePercentage = (float)_score / (float)Highscore;
+		Globals.PreviousScoreToHighScorePercentage = (float)_score / Highscore;
 		
 		if (_score > Highscore)
 		{

@@ -47,7 +47,7 @@ public class NotificationSystem : MonoBehaviour
 
     public Notification InstantiateNotification(Notification notificationPrefab, Transform uiParent)
     {
-        var notification = Instantiate(notificationPrefab.gameObject, Vector3.zero, Quaternion.identity, uiParent) as GameObject;
+        var notification = Instantiate(notificationPrefab.gameObject, Vector3.zero, Quaternion.identity, uiParent);
 
         var n = notification.GetComponent<Notification>();
 

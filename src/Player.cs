@@ -133,7 +133,7 @@ public class Player : MonoBehaviour
 		for (int i = 0; i < DEATH_PARTICLE_COUNT; i++)
 		{
 			// Evenly spread directions with a little jitter, so the burst reads as round.
-			float angle = ((float)i / (float)DEATH_PARTICLE_COUNT + Random.Range(-0.03f, 0.03f)) * Mathf.PI * 2f;
+			float angle = ((float)i / DEATH_PARTICLE_COUNT + Random.Range(-0.03f, 0.03f)) * Mathf.PI * 2f;
 			float speed = Random.Range(3f, 7f);
 			Vector2 particleVelocity = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * speed;
 

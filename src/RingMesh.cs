@@ -98,7 +98,7 @@ public class RingMesh : MonoBehaviour
 		{
 			// The angle runs from 0 up to just below 2π. With 32 segments, each step is 2π/32,
 			// about 0.196 rad.
-			float rad = (float)currentSegment / (float)_segments * Mathf.PI * 2;
+			float rad = (float)currentSegment / _segments * Mathf.PI * 2;
 			float y = Mathf.Sin(rad);
 			float x = Mathf.Cos(rad);
 
