@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 
 public class NotificationSystem : MonoBehaviour
