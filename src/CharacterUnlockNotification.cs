@@ -110,7 +110,6 @@ public class CharacterUnlockNotification : Notification
 			_tweens.Add(t);
 			t = Go.to(characterInstance.transform, 2.2f, new GoTweenConfig().vector3XProp("localScale", 1.2f).setEaseType(GoEaseType.ElasticOut));
 			_tweens.Add(t);
-			_tweens.Add(t);
 
 		}
 

@@ -590,7 +590,7 @@ public class GameHandler : MonoBehaviour
 			System.Action interstitialAdClosed = null;
 			System.Action interstitialAdShowFailed = null;
 			
-			System.Action onInterstitialAdClosed = interstitialAdClosed = delegate()
+			interstitialAdClosed = delegate()
 			{
 				Globals.InterstitialAdStepCount = 0;
 				AdsHelper.InterstitialAdClosed -= interstitialAdClosed;
@@ -599,9 +599,9 @@ public class GameHandler : MonoBehaviour
 				
 				StartCoroutine(GameOver_Co());
 			};
-			AdsHelper.InterstitialAdClosed += onInterstitialAdClosed;
+			AdsHelper.InterstitialAdClosed += interstitialAdClosed;
 			
-			System.Action onInterstitialAdShowFailed = interstitialAdShowFailed = delegate()
+			interstitialAdShowFailed = delegate()
 			{
 				AdsHelper.InterstitialAdClosed -= interstitialAdClosed;
 				AdsHelper.InterstitialAdShowFailed -= interstitialAdShowFailed;
@@ -609,7 +609,7 @@ public class GameHandler : MonoBehaviour
 				
 				StartCoroutine(GameOver_Co());
 			};
-			AdsHelper.InterstitialAdShowFailed += onInterstitialAdShowFailed;
+			AdsHelper.InterstitialAdShowFailed += interstitialAdShowFailed;
 			
 			// A short delay lets the end-of-round effects start before the ad covers the screen.
 			StartCoroutine(ShowInterstitialAdDelayed_Co(0.2f));

@@ -223,10 +223,9 @@ public abstract class SimpleIAP : MonoBehaviour
 	protected virtual void OnProductsLoaded(string serializedProductsData)
 	{
 		// The serialized products data is delimited with <;next>
-		string[] productsData;
 	    // Entries for which CreateFromSerializedString returns null are skipped, including the
 	    // single empty entry an empty string splits into.
-	    productsData = serializedProductsData.Split(new string[]{"<;next>"}, StringSplitOptions.None);
+	    string[] productsData = serializedProductsData.Split(new string[]{"<;next>"}, StringSplitOptions.None);
 		
 		foreach(string serializedProductData in productsData)
 		{

@@ -19,11 +19,7 @@ public class TimeScaleTweenProperty : AbstractTweenProperty
 	/// <returns>The hash code.</returns>
 	public override int GetHashCode()
 	{
-		unchecked
-		{
-			int hashCode = base.GetHashCode();
-			return hashCode;
-		}
+		return base.GetHashCode();
 	}
 
 
@@ -55,7 +51,6 @@ public class TimeScaleTweenProperty : AbstractTweenProperty
 	{
 		// With a linear ease, going from 1 to 0.2 gives 0.6 at the halfway point. A relative end value
 		// is the change itself.
-		float val = _easeFunction( totalElapsedTime, startValue, _isRelative ? endValue : endValue - startValue, _ownerTween.duration );
-		Time.timeScale = val;
+		Time.timeScale = _easeFunction( totalElapsedTime, startValue, _isRelative ? endValue : endValue - startValue, _ownerTween.duration );
 	}
 }
