@@ -692,7 +692,7 @@ public class GameHandler : MonoBehaviour
 			Highscore = _score;
 		}
 
-		SimpleSocial.SubmitScore(_score, "YOUR_LEADERBOARD_ID");
+		SimpleSocial.SubmitScore(_score, Globals.LEADERBOARD_ID);
 
 		GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, ANALYTICS_PROGRESSION_KEY, _score);
 

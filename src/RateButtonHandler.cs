@@ -15,7 +15,7 @@ public class RateButtonHandler : MonoBehaviour
 
 	void Click(MenuButton button)
 	{
-		Application.OpenURL("https://play.google.com/store/apps/details?id=com.norritro.jumproom");
+		Application.OpenURL(Globals.APP_URL);
 	}
 
 	void OnDestroy()

@@ -27,8 +27,8 @@ public class ShareButtonHandler : MonoBehaviour
 
 		string message = Localization.GetString("share-message");
 		message = message.Replace("%SCORE%", Globals.ScoreToShare.ToString());
-		message = message.Replace("%HASHTAG%", "#JumpRoom");
-		message += " https://play.google.com/store/apps/details?id=com.norritro.jumproom";
+		message = message.Replace("%HASHTAG%", Globals.APP_HASHTAG);
+		message += " " + Globals.APP_URL;
 
 		// The short delay gives the screenshot time to be written before the dialog reads it.
 		SimpleSocial.ShowShareDialogWithDelay(Globals.ImageSharePath, message, 0.2f);

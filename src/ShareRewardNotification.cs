@@ -128,8 +128,8 @@ public class ShareRewardNotification : Notification
 
     string shareMessage = Localization.GetString("share-message");
     shareMessage = shareMessage.Replace("%SCORE%", Globals.ScoreToShare.ToString());
-    shareMessage = shareMessage.Replace("%HASHTAG%", "#JumpRoom");
-    shareMessage += " https://play.google.com/store/apps/details?id=com.norritro.jumproom";
+    shareMessage = shareMessage.Replace("%HASHTAG%", Globals.APP_HASHTAG);
+    shareMessage += " " + Globals.APP_URL;
 
     SimpleSocial.ShowShareDialogWithDelay(Globals.ImageSharePath, shareMessage, 0.2f);
   }
